@@ -197,7 +197,7 @@ public class Scene
             "passengers " + player.Yolcu.text, "money " + player.Para.text, "exp " + player.Ex.text,
             player.MsgBox.active ? "message " + player.MsgBoxTextBaslik.text + ": " + player.MsgBoxText.text : "no message",
             "ignition " + (player.isKontak ? "on" : "off") + ", door " + (player.isKapi ? "open" : "closed"),
-            "menu " + (player.AyarlarMenu.active ? "settings " + tab : "main") + (Time.timeScale == 0 ? ", paused" : ""),
+            "menu " + (player.AyarlarMenu.active ? ("settings " + tab).Trim() : "main") + (Time.timeScale == 0 ? ", paused" : ""),
             "stop " + stop.name + " " + (stop.transform.position - bus.transform.position).magnitude.ToString("F1", CultureInfo.InvariantCulture) + " m",
             "bus " + bus.transform.position + " heading " + Math.Round(Math.Atan2(f.x, f.z) * 180 / Math.PI),
             "camera " + camFix.Pos.name, "quality " + QualitySettings.names[QualitySettings.GetQualityLevel()], "AI car " + aiCar.transform.position);

@@ -154,11 +154,11 @@ public class AICar : MonoBehaviour
         float newSteer = MaxSteer * (relativePoint.x /
                                       relativePoint.magnitude);
 
-        // Wraps back to 1, never 0, so the route loops without visiting pathObj's own position.
-        if (currentPath >= Paths.Length - 1) currentPath = 1;
         if (relativePoint.magnitude <= DistFromSteer)
         {
-            currentPath++;
+            // After the last waypoint it wraps back to 1, never 0, so the route loops without
+            // visiting pathObj's own position.
+            currentPath = currentPath >= Paths.Length - 1 ? 1 : currentPath + 1;
             relativePoint = transform.InverseTransformPoint(new Vector3(Paths[currentPath].position.x, transform.position.y, Paths[currentPath].position.z));
             Distance = relativePoint.magnitude;
         }

@@ -38,7 +38,7 @@ public class CarMission : MonoBehaviour
 	{
 		// Stop order follows whatever order FindGameObjectsWithTag returns.
 		_busDurations = GameObject.FindGameObjectsWithTag("BusDuration");
-		isComplated = false;
+		isComplated = true;
 		// Advances from index 0, so the first target is index 1 when there are two or more stops.
 		MissionSelect();
 	}
@@ -73,7 +73,7 @@ public class CarMission : MonoBehaviour
 		carPlayerScript.oyuncu.MevcutYolcu += num;
 		// Pay is twice the boarders and experience ten times that; 7 boarders give 14 and 140.
 		carPlayerScript.oyuncu.Para += num * 2;
-		carPlayerScript.Exp += num * 2 * 10;
+		carPlayerScript.oyuncu.Exp += num * 2 * 10;
 		carPlayerScript.Sure = 120;
 		PlayerPrefs.SetInt("Para", carPlayerScript.oyuncu.Para);
 		PlayerPrefs.SetInt("Exp", carPlayerScript.oyuncu.Exp);
@@ -108,7 +108,8 @@ public class CarMission : MonoBehaviour
 
 	public virtual void OnTriggerStay(Collider col)
 	{
-		// Pays only once the car has left a stop trigger, so staying inside cannot pay twice.
+		// After a payout it pays again only once the car has left a stop trigger, so staying inside
+		// cannot pay twice.
 		if (!(!isComplated || ((Component)col).tag != "BusDuration"))
 		{
 			// The speed must be exactly zero.

@@ -101,15 +101,15 @@ public class CarPlayer : UnityEngine.MonoBehaviour
         // Only the forward and right components of velocity count, so vertical motion (falling,
         // bumps) doesn't add to the shown speed.
         float speed = new UnityEngine.Vector2(UnityEngine.Vector3.Dot(selectedCar.rigidbody.velocity, selectedCar.transform.forward), UnityEngine.Vector3.Dot(selectedCar.rigidbody.velocity, selectedCar.transform.right)).magnitude;
-        // kmh feeds only the idle pitch; Hiz shows the mph value.
+        // kmh feeds the speed text and the idle pitch.
         float kmh = UnityEngine.Mathf.Round(speed * 3.6f);
         float mph = UnityEngine.Mathf.Round(speed * 2.237f);
-        this.Hiz.text = mph.ToString() + "KmH";
+        this.Hiz.text = kmh.ToString() + "KmH";
         // D4 pads to four digits, for example 7 becomes "0007"; fines can push Para below zero,
         // shown as "-0006".
         this.Yolcu.text = string.Format("{0:D4}", this.oyuncu.MevcutYolcu);
         this.Para.text = string.Format("{0:D4}", this.oyuncu.Para);
-        this.Ex.text = string.Format("{0:D4}", this.Exp);
+        this.Ex.text = string.Format("{0:D4}", this.oyuncu.Exp);
         if (this.isKontakIdle)
         {
             // Idle pitch grows with speed, for example 0 km/h gives 0.25 and 65 km/h gives 1.25;
@@ -205,11 +205,11 @@ public class CarPlayer : UnityEngine.MonoBehaviour
         }
         if (this.oyuncu.Yakit <= 20)
             this.Msg(this.UyariSprt, "FUEL", "Yakıtınız Bitmek Üzere! Acil en yakın OPET benzin istasyonuna gitmelisiniz!");
-        // SureTimer has already ended when Sure hits 0, so the reset to 60 is not counted down
-        // again.
+        // SureTimer has ended when Sure hits 0, so the countdown starts again from 60.
         if (this.Sure == 0)
         {
             this.Sure = 60;
+            this.StartCoroutine(this.SureTimer());
             this.Msg(this.UyariSprt, "TIME", "Verilen sürede diğer durağa yetişemediğiniz için para cezası aldınız!");
             this.oyuncu.Para = this.oyuncu.Para - 6;
             this.oyuncu.Exp = this.oyuncu.Exp - 100;

@@ -52,6 +52,27 @@ public class BusTests
         s.Run("wait 0.3");
         Assert.Null(s.Message());
     }
+
+    [Fact]
+    public void RunningOutOfTimeFinesAndCountsDownAgainFrom60()
+    {
+        Scene s = Play.Start(25, 300).Ignition();
+        s.Until(() => s.Message() == "TIME", 125);
+        Assert.Equal(60, s.player.Sure);
+        Assert.Equal("0019", s.player.Para.text);
+        Assert.Equal("0200", s.player.Ex.text);
+        s.Run("wait 1.1");
+        Assert.Equal(59, s.player.Sure);
+    }
+
+    [Fact]
+    public void SpeedTextShowsKilometresAnHour()
+    {
+        Scene s = Play.Start().Ignition();
+        s.Run("touch Gaz");
+        s.Until(() => s.main.CarSpeed == 36, 5);
+        Assert.Equal("36KmH", s.player.Hiz.text);
+    }
 }
 
 public class DrivingTests
@@ -175,8 +196,75 @@ public class DrivingTests
     }
 }
 
+public class MissionTests
+{
+    [Fact]
+    public void StopsPayInTurnOnceTheDoorOpens()
+    {
+        Scene s = Play.Start().Ignition();
+        Assert.Equal(new[] { s.stops[1] }, s.ActiveStops());
+        Vector3 to = s.stops[1].transform.position - s.mission.Arrow.position;
+        Vector3 forward = s.mission.Arrow.forward, expected = new Vector3(to.x, 0, to.z).normalized;
+        Assert.Equal(expected.x, forward.x, 4);
+        Assert.Equal(expected.z, forward.z, 4);
+
+        s.bus.transform.position = s.stops[1].transform.position;
+        s.Run("wait 0.1");
+        Assert.Equal("Open The Door!", s.player.MsgBoxText.text);
+        s.Run("UIClickImage Kapı");
+        int boarders = s.player.oyuncu.MevcutYolcu;
+        Assert.Equal(string.Format("{0:D4}", 2 * boarders), s.player.Para.text);
+        Assert.Equal(string.Format("{0:D4}", 20 * boarders), s.player.Ex.text);
+        Assert.Equal(2 * boarders, PlayerPrefs.GetInt("Para"));
+        Assert.Equal(20 * boarders, PlayerPrefs.GetInt("Exp"));
+        Assert.Equal(120, s.player.Sure);
+        Assert.Equal(new[] { s.stops[2] }, s.ActiveStops());
+
+        s.Run("UIClickImage Kapı");
+        s.bus.transform.position = s.stops[2].transform.position;
+        s.Run("wait 0.1");
+        s.Run("UIClickImage Kapı");
+        Assert.Equal(new[] { s.stops[0] }, s.ActiveStops());
+        Assert.Equal(10 * (s.player.oyuncu.Para - 2 * boarders), s.player.oyuncu.Exp - 20 * boarders);
+    }
+
+    [Fact]
+    public void CompletingAStopRepairsTheBusAfterACrash()
+    {
+        Scene s = Play.Start();
+        s.bus.transform.position = s.aiCar.transform.position;
+        s.Frame();
+        Assert.True(s.car.damage > 0);
+        s.Run("UIClickImage Kapı");
+        s.bus.transform.position = s.stops[1].transform.position;
+        s.Run("wait 0.1");
+        Assert.Equal(new[] { s.stops[2] }, s.ActiveStops());
+        Assert.Equal(0, s.car.damage);
+    }
+}
+
 public class TrafficTests
 {
+    [Fact]
+    public void AICarReachesEveryWaypointInOrderAndLoops()
+    {
+        Scene s = Play.Start();
+        List<int> reached = new List<int>();
+        int target = s.ai.currentPath;
+        s.Until(() =>
+        {
+            if (s.ai.currentPath != target)
+            {
+                Vector3 d = s.ai.Paths[target].position - s.aiCar.transform.position;
+                Assert.True(new Vector3(d.x, 0, d.z).magnitude <= s.ai.DistFromSteer + 0.01f, "left waypoint " + target + " unreached");
+                reached.Add(target);
+                target = s.ai.currentPath;
+            }
+            return reached.Count == 5;
+        }, 120);
+        Assert.Equal(new[] { 1, 2, 3, 4, 1 }, reached);
+    }
+
     [Fact]
     public void AICarBrakesWhileItsSensorSeesTheBusAndDrivesOnAfter()
     {
