@@ -28,6 +28,8 @@ namespace UnityEngine
             Input.acceleration = new Vector3();
         }
 
+        // One frame: Awake then Start for new behaviours, time, the physics step (FixedUpdate, bodies
+        // move, trigger and collision messages), Update, coroutines, LateUpdate.
         public static void Frame(float step)
         {
             List<MonoBehaviour> fresh = Behaviours().Where(b => !b.started).ToList();
