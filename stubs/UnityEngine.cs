@@ -79,17 +79,16 @@ namespace UnityEngine
         static void PhysicsStep()
         {
             SendAll("FixedUpdate");
-            List<GameObject> bodies = GameObject.all.Where(o => o.active && o.GetComponent(typeof(Rigidbody)) != null).ToList();
-            foreach (GameObject o in bodies)
+            List<Rigidbody> bodies = GameObject.all.Where(o => o.active).Select(o => o.GetComponent(typeof(Rigidbody))).OfType<Rigidbody>().ToList();
+            foreach (Rigidbody body in bodies)
             {
-                Rigidbody body = (Rigidbody)o.GetComponent(typeof(Rigidbody));
-                o.transform.position += body.velocity * Time.deltaTime;
+                body.transform.position += body.velocity * Time.deltaTime;
                 float turn = body.angularVelocity.magnitude * Time.deltaTime * Mathf.Rad2Deg;
                 if (turn > 0)
-                    o.transform.rotation = Quaternion.AngleAxis(turn, body.angularVelocity) * o.transform.rotation;
+                    body.transform.rotation = Quaternion.AngleAxis(turn, body.angularVelocity) * body.transform.rotation;
             }
             var now = new HashSet<(BoxCollider own, BoxCollider other)>();
-            foreach (BoxCollider own in bodies.Select(o => o.GetComponent(typeof(BoxCollider))).OfType<BoxCollider>())
+            foreach (BoxCollider own in bodies.Select(b => b.GetComponent(typeof(BoxCollider))).OfType<BoxCollider>())
                 foreach (BoxCollider other in Colliders())
                     if (other.gameObject != own.gameObject && own.Overlaps(other))
                         now.Add((own, other));
