@@ -111,6 +111,10 @@ public class Scene
         ai.currentPath = 1;
         ai.height = 1;
         ai.Hiz = new[] { 0.5f, 0.45f, 0.4f, 0.3f };
+        // It brakes only when it next sets its targets, so it does that often enough to stop
+        // within its sensors' reach.
+        ai.throttleInterval = 0.2f;
+        ai.throttleIntervalMargin = 0.1f;
         // The editor fills Paths through OnDrawGizmos before play.
         ai.OnDrawGizmos();
         Frame();

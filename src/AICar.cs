@@ -177,7 +177,7 @@ public class AICar : MonoBehaviour
         m_forwardBrake = new float();
 
         // targeted input stuff
-        if (Time.time * 1.5f > m_nextThrottleTime)
+        if (Time.time > m_nextThrottleTime)
         {
             float throttleRandom = throttleForwardRandom;
             float velox = this.rigidbody.velocity.magnitude;
