@@ -300,7 +300,7 @@ public class CarPlayer : UnityEngine.MonoBehaviour
             {
                 this.audio.PlayOneShot(this.kontakOffClip, 1);
                 resim.sprite = this.KontakOn;
-                this.StartCoroutine(this.audioTimer(this.kontakOnClip.length));
+                this.StartCoroutine(this.audioTimer(this.kontakOffClip.length));
             }
         }
         else
