@@ -31,7 +31,7 @@ public class CarMission : MonoBehaviour
 	public virtual void Awake()
 	{
 		// Needs a CarPlayer on the same GameObject; Update and payouts use it.
-		carPlayerScript = (CarPlayer)((Component)((Component)this).transform).GetComponent(typeof(CarPlayer));
+		carPlayerScript = (CarPlayer)transform.GetComponent(typeof(CarPlayer));
 	}
 
 	public virtual void Start()
@@ -46,15 +46,14 @@ public class CarMission : MonoBehaviour
 	public virtual void Update()
 	{
 		anim.SetBool("Stop", true);
-		Vector3 vector = _busDurations[_currentDuration].transform.position - Arrow.position;
-		float magnitude = vector.magnitude;
+		float distance = (_busDurations[_currentDuration].transform.position - Arrow.position).magnitude;
 		// Within 15 units the arrow hides rather than pointing at a stop underneath it.
-		if (magnitude < DistanceArrow)
+		if (distance < DistanceArrow)
 		{
-			((Component)Arrow).gameObject.SetActive(false);
+			Arrow.gameObject.SetActive(false);
 			return;
 		}
-		((Component)Arrow).gameObject.SetActive(true);
+		Arrow.gameObject.SetActive(true);
 		Vector3 position = _busDurations[_currentDuration].transform.position;
 		// Keeps the arrow's own height so it turns only around the vertical axis.
 		Arrow.LookAt(new Vector3(position.x, Arrow.position.y, position.z));
@@ -67,13 +66,13 @@ public class CarMission : MonoBehaviour
 	public virtual void MissionComplated()
 	{
 		// Range with ints excludes the max, so 0 to 9 boarders.
-		int num = UnityEngine.Random.Range(0, 10);
+		int boarding = UnityEngine.Random.Range(0, 10);
 		// Removes 0 to current-1 passengers, never all of them.
 		carPlayerScript.oyuncu.MevcutYolcu -= UnityEngine.Random.Range(0, carPlayerScript.oyuncu.MevcutYolcu);
-		carPlayerScript.oyuncu.MevcutYolcu += num;
+		carPlayerScript.oyuncu.MevcutYolcu += boarding;
 		// Pay is twice the boarders and experience ten times that; 7 boarders give 14 and 140.
-		carPlayerScript.oyuncu.Para += num * 2;
-		carPlayerScript.oyuncu.Exp += num * 2 * 10;
+		carPlayerScript.oyuncu.Para += boarding * 2;
+		carPlayerScript.oyuncu.Exp += boarding * 2 * 10;
 		carPlayerScript.Sure = 120;
 		PlayerPrefs.SetInt("Para", carPlayerScript.oyuncu.Para);
 		PlayerPrefs.SetInt("Exp", carPlayerScript.oyuncu.Exp);
@@ -96,13 +95,13 @@ public class CarMission : MonoBehaviour
 			if (i == _currentDuration)
 			{
 				BoxCollider boxCollider = (BoxCollider)_busDurations[_currentDuration].GetComponent(typeof(BoxCollider));
-				((Collider)boxCollider).enabled = true;
-				_busDurations[_currentDuration].gameObject.SetActive(true);
+				boxCollider.enabled = true;
+				_busDurations[_currentDuration].SetActive(true);
 				continue;
 			}
-			BoxCollider boxCollider2 = (BoxCollider)_busDurations[i].GetComponent(typeof(BoxCollider));
-			((Collider)boxCollider2).enabled = false;
-			_busDurations[i].gameObject.SetActive(false);
+			BoxCollider otherCollider = (BoxCollider)_busDurations[i].GetComponent(typeof(BoxCollider));
+			otherCollider.enabled = false;
+			_busDurations[i].SetActive(false);
 		}
 	}
 
@@ -110,7 +109,7 @@ public class CarMission : MonoBehaviour
 	{
 		// After a payout it pays again only once the car has left a stop trigger, so staying inside
 		// cannot pay twice.
-		if (!(!isComplated || ((Component)col).tag != "BusDuration"))
+		if (isComplated && col.tag == "BusDuration")
 		{
 			// The speed must be exactly zero.
 			if (carMainScript.CarSpeed != 0)
@@ -132,9 +131,9 @@ public class CarMission : MonoBehaviour
 
 	public virtual void OnTriggerExit(Collider col)
 	{
-		if (((Component)col).tag == "BusDuration" && !isComplated)
+		if (col.tag == "BusDuration" && !isComplated)
 		{
-			Debug.Log((object)"Ayrıldı");
+			Debug.Log("Ayrıldı");
 			// Arms the next payout.
 			isComplated = true;
 		}

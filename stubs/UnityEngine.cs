@@ -131,7 +131,6 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        public GameObject gameObject => this;
         public bool active { get => activeSelf && (transform.parent == null || transform.parent.gameObject.active); set => activeSelf = value; }
         public void SetActive(bool value) => activeSelf = value;
         public GUITexture guiTexture => (GUITexture)GetComponent(typeof(GUITexture));
