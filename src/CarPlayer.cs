@@ -73,7 +73,7 @@ public class CarPlayer : UnityEngine.MonoBehaviour
     {
         this.MsgBox.active = false;
         // Start overrides the constructor and Inspector values, so each session begins with
-        // ignition off and door open.
+        // ignition off and door closed.
         this.isKontak = false;
         this.isKapi = false;
         this.sureSlider.maxValue = this.Sure;
@@ -103,7 +103,6 @@ public class CarPlayer : UnityEngine.MonoBehaviour
         float speed = new UnityEngine.Vector2(UnityEngine.Vector3.Dot(selectedCar.rigidbody.velocity, selectedCar.transform.forward), UnityEngine.Vector3.Dot(selectedCar.rigidbody.velocity, selectedCar.transform.right)).magnitude;
         // kmh feeds the speed text and the idle pitch.
         float kmh = UnityEngine.Mathf.Round(speed * 3.6f);
-        float mph = UnityEngine.Mathf.Round(speed * 2.237f);
         this.Hiz.text = kmh.ToString() + "KmH";
         // D4 pads to four digits, for example 7 becomes "0007"; fines can push Para below zero,
         // shown as "-0006".
@@ -115,7 +114,7 @@ public class CarPlayer : UnityEngine.MonoBehaviour
             // Idle pitch grows with speed, for example 0 km/h gives 0.25 and 65 km/h gives 1.25;
             // from about 114 km/h it stays at the cap of 2.
             this.AudioClipIdleGO.audio.pitch = (UnityEngine.Mathf.Abs((kmh / 65)) + 0.25f);
-            if (!(this.AudioClipIdleGO.audio.pitch <= 2))
+            if (this.AudioClipIdleGO.audio.pitch > 2)
                 this.AudioClipIdleGO.audio.pitch = 2;
             // Scaling by timeScale makes the pitch 0 while the settings menu has time stopped.
             this.AudioClipIdleGO.audio.pitch = this.AudioClipIdleGO.audio.pitch * UnityEngine.Time.timeScale;
@@ -128,10 +127,10 @@ public class CarPlayer : UnityEngine.MonoBehaviour
         {
             // Only Stationary touches set the inputs, and only a touch ending over the same button
             // resets them to 0; a touch that moves or ends elsewhere leaves the value as it was.
-            UnityEngine.Touch[] enumerator = UnityEngine.Input.touches;
-            for (int i = 0; i < enumerator.Length; ++i)
+            UnityEngine.Touch[] touches = UnityEngine.Input.touches;
+            for (int i = 0; i < touches.Length; ++i)
             {
-                UnityEngine.Touch t = (UnityEngine.Touch)enumerator[i];
+                UnityEngine.Touch t = touches[i];
                 if ((t.phase == UnityEngine.TouchPhase.Stationary) & this.GasButton.HitTest(t.position))
                 {
                     this.GasButton.texture = this.GasButtonHover;
