@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 
-
-
-#pragma warning disable 0219, 0168, 0162
 [System.Serializable]
 public class AICar : MonoBehaviour
 {
@@ -65,25 +62,22 @@ public class AICar : MonoBehaviour
 
         for (int i = 1; i < Paths.Length; i++)
         {
-            Vector3 PrevPathPos = Paths[i].position;
+            Vector3 pathPos = Paths[i].position;
             Vector3 previous = Paths[i - 1].position;
             Gizmos.color = Color.red;
-            Gizmos.DrawLine(previous, PrevPathPos);
-            Gizmos.DrawWireSphere(PrevPathPos, 1.0f);
+            Gizmos.DrawLine(previous, pathPos);
+            Gizmos.DrawWireSphere(pathPos, 1.0f);
         }
     }
     public virtual void GetRaycast()
     {
         RaycastHit hit;
-        hit = new RaycastHit();
-        Vector3 startPoint;
-        startPoint = new Vector3();
-        Vector3 sensorStartPos = Quaternion.AngleAxis(FrontSensorAngle, transform.up) * transform.forward;
-        Vector3 sensorStartPos1 = Quaternion.AngleAxis(-FrontSensorAngle, transform.up) * transform.forward;
-        startPoint = transform.position;
+        Vector3 rightAngledDirection = Quaternion.AngleAxis(FrontSensorAngle, transform.up) * transform.forward;
+        Vector3 leftAngledDirection = Quaternion.AngleAxis(-FrontSensorAngle, transform.up) * transform.forward;
+        Vector3 startPoint = transform.position;
         // height multiplies the world Y rather than adding to it: 1 keeps the car's height and 0
         // puts the ray at world Y zero.
-        startPoint.y = startPoint.y * (float)(height);
+        startPoint.y = startPoint.y * height;
         startPoint += transform.forward * FrontSensorLenght;
 
         if ((Physics.Raycast(startPoint, transform.forward, out hit, SensorLenght)))
@@ -109,7 +103,7 @@ public class AICar : MonoBehaviour
         startPoint = transform.position;
         startPoint += transform.forward * FrontSensorLenght;
         startPoint += transform.right * FrontRightSensor;
-        startPoint.y = startPoint.y * (float)(height);
+        startPoint.y = startPoint.y * height;
         if ((Physics.Raycast(startPoint, transform.forward, out hit, SensorLenght)))
         {
             if (hit.collider.tag == "TrafikLamp")
@@ -122,7 +116,7 @@ public class AICar : MonoBehaviour
             }
             Debug.DrawLine(startPoint, hit.point, Color.white);
         }
-        if ((Physics.Raycast(startPoint, sensorStartPos, out hit, FrontAngeledSensor)))
+        if (Physics.Raycast(startPoint, rightAngledDirection, out hit, FrontAngeledSensor))
         {
             if (hit.collider.tag == "TrafikLamp")
                 aiCarBrake = false;
@@ -138,11 +132,11 @@ public class AICar : MonoBehaviour
         startPoint = transform.position;
         startPoint += transform.forward * FrontSensorLenght;
         startPoint -= transform.right * FrontRightSensor;
-        startPoint.y = startPoint.y * (float)(height);
+        startPoint.y = startPoint.y * height;
         // The left-side rays only draw debug lines and never change braking.
         if ((Physics.Raycast(startPoint, transform.forward, out hit, SensorLenght)))
             Debug.DrawLine(startPoint, hit.point, Color.white);
-        if ((Physics.Raycast(startPoint, sensorStartPos1, out hit, FrontAngeledSensor)))
+        if (Physics.Raycast(startPoint, leftAngledDirection, out hit, FrontAngeledSensor))
             Debug.DrawLine(startPoint, hit.point, Color.white);
     }
     public virtual void SendInput(CarControl Car)
@@ -163,18 +157,7 @@ public class AICar : MonoBehaviour
             Distance = relativePoint.magnitude;
         }
 
-        float m_primarySteer;
-        m_primarySteer = new float();
-        m_primarySteer = Mathf.Clamp(newSteer, -1.0f, 1.0f);
-        float velocidad = Vector3.Dot(Car.rigidbody.velocity, Car.transform.forward);
-        float accelX = Vector3.Dot(Car.rigidbody.velocity, Car.transform.right);
-        float steeringVelocityAbs = Car.rigidbody.angularVelocity.magnitude;
-        float accel_11 = velocidad * velocidad;
-        accelX *= accelX;
-        float m_forwardThrottle;
-        m_forwardThrottle = new float();
-        float m_forwardBrake;
-        m_forwardBrake = new float();
+        float primarySteer = Mathf.Clamp(newSteer, -1.0f, 1.0f);
 
         // targeted input stuff
         if (Time.time > m_nextThrottleTime)
@@ -250,7 +233,7 @@ public class AICar : MonoBehaviour
         }
 
         //  smoothed output values
-        Car.steerInput = Mathf.MoveTowards(Car.steerInput, m_primarySteer, steerSpeed * Time.deltaTime);
+        Car.steerInput = Mathf.MoveTowards(Car.steerInput, primarySteer, steerSpeed * Time.deltaTime);
         Car.motorInput = Mathf.MoveTowards(Car.motorInput, m_targetThrottle, throttleSpeed * Time.deltaTime);
         Car.brakeInput = m_targetBrake;
         Car.gearInput = m_targetGear;
@@ -262,4 +245,3 @@ public class AICar : MonoBehaviour
 
     }
 }
-#pragma warning restore 0219, 0168, 0162

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 
-
-
-#pragma warning disable 0219, 0168, 0162
 [System.Serializable]
 public class CamFixTo : MonoBehaviour
 {
@@ -14,12 +11,11 @@ public class CamFixTo : MonoBehaviour
     /// </summary>
     public virtual void LateUpdate()
     {
-        this.transform.position = Pos.transform.position;
-        this.transform.rotation = Pos.transform.rotation;
+        this.transform.position = Pos.position;
+        this.transform.rotation = Pos.rotation;
     }
     public virtual void Main()
     {
 
     }
 }
-#pragma warning restore 0219, 0168, 0162
