@@ -13,8 +13,4 @@ public class Player
 	public int Exp;
 
 	public int MevcutYolcu;
-
-	public Player()
-	{
-	}
 }

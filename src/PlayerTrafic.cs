@@ -14,8 +14,4 @@ public class PlayerTrafic
 	public string Aciklama;
 
 	public bool Tr;
-
-	public PlayerTrafic()
-	{
-	}
 }
